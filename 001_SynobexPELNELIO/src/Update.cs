@@ -28,6 +28,13 @@ namespace Synobex.PELNELIO
         public Update(frmStartup caller)
         {
             ParentForm = caller;
+            // The Update_Server setting, e.g. ftp://127.0.0.1:2121/640/, replaces the fixed address.
+            string server = new Settings().GetSetting("Update_Server");
+            if (!string.IsNullOrEmpty(server))
+            {
+                FtpServerInstaller = server + "installer/";
+                FtpServerFiles = server + "files/";
+            }
         }
 
         private bool IsConnectedToInternet()

@@ -80,7 +80,7 @@ namespace Synobex.PELNELIO {
         /// </summary>
         private void buttonCable_Click(object sender, System.EventArgs e) {
             // Same timing as the Bluetooth handler.
-            _ConnectionType = Comms.ConnectionTypes.Cable;
+            _ConnectionType = Comms.ConnectionTypes.Serial;
         }
 
         #endregion

@@ -53,8 +53,8 @@ namespace Synobex.PELNELIO
             this.zoneDisplayControl_Camera1.Cursor = System.Windows.Forms.Cursors.Cross;
             resources.ApplyResources(this.zoneDisplayControl_Camera1, "zoneDisplayControl_Camera1");
             this.zoneDisplayControl_Camera1.Name = "zoneDisplayControl_Camera1";
-            this.zoneDisplayControl_Camera1.ZoneBrushSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.BrushSize.Medium;
-            this.zoneDisplayControl_Camera1.ZoneEditMode = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.EditMode.Draw;
+            this.zoneDisplayControl_Camera1.ZoneBrushSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.BrushSize.Small;
+            this.zoneDisplayControl_Camera1.ZoneEditMode = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.EditMode.Points;
             this.zoneDisplayControl_Camera1.ZoneImage = null;
             this.zoneDisplayControl_Camera1.ZoneInDetect = false;
             this.zoneDisplayControl_Camera1.ZonePoint_A = new System.Drawing.Point(100, 100);
@@ -67,7 +67,7 @@ namespace Synobex.PELNELIO
         new System.Drawing.Point(200, 200),
         new System.Drawing.Point(100, 200)};
             this.zoneDisplayControl_Camera1.ZoneSetupMode = true;
-            this.zoneDisplayControl_Camera1.ZoneSetupType = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneType.Crop;
+            this.zoneDisplayControl_Camera1.ZoneSetupType = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneType.ImageRegistration;
             this.zoneDisplayControl_Camera1.ZoneShowDetectBlocks = false;
             this.zoneDisplayControl_Camera1.ZoneSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneSizes.Double;
             this.zoneDisplayControl_Camera1.ZoneThrobbingInterval = 1000;
@@ -85,8 +85,8 @@ namespace Synobex.PELNELIO
             this.zoneDisplayControl_Camera2.Cursor = System.Windows.Forms.Cursors.Cross;
             resources.ApplyResources(this.zoneDisplayControl_Camera2, "zoneDisplayControl_Camera2");
             this.zoneDisplayControl_Camera2.Name = "zoneDisplayControl_Camera2";
-            this.zoneDisplayControl_Camera2.ZoneBrushSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.BrushSize.Medium;
-            this.zoneDisplayControl_Camera2.ZoneEditMode = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.EditMode.Draw;
+            this.zoneDisplayControl_Camera2.ZoneBrushSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.BrushSize.Small;
+            this.zoneDisplayControl_Camera2.ZoneEditMode = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.EditMode.Points;
             this.zoneDisplayControl_Camera2.ZoneImage = null;
             this.zoneDisplayControl_Camera2.ZoneInDetect = false;
             this.zoneDisplayControl_Camera2.ZonePoint_A = new System.Drawing.Point(100, 100);
@@ -99,7 +99,7 @@ namespace Synobex.PELNELIO
         new System.Drawing.Point(200, 200),
         new System.Drawing.Point(100, 200)};
             this.zoneDisplayControl_Camera2.ZoneSetupMode = true;
-            this.zoneDisplayControl_Camera2.ZoneSetupType = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneType.Crop;
+            this.zoneDisplayControl_Camera2.ZoneSetupType = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneType.ImageRegistration;
             this.zoneDisplayControl_Camera2.ZoneShowDetectBlocks = false;
             this.zoneDisplayControl_Camera2.ZoneSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneSizes.Double;
             this.zoneDisplayControl_Camera2.ZoneThrobbingInterval = 1000;

@@ -33,8 +33,8 @@ namespace Synobex.PELNELIO
         #region private fields
 
         /// <summary>
-        /// The form switches this connection to DownloadImage receive mode during a block download
-        /// and back to Lines afterwards.
+        /// The form switches this connection to Binary receive mode during a block download
+        /// and back to Text afterwards.
         /// </summary>
         private Connection con;
         /// <summary>
@@ -157,7 +157,7 @@ namespace Synobex.PELNELIO
 
             // Raw byte reception fills BufferBytes with image data. Line mode is restored after
             // the loop on both success and error.
-            con.CurrentReceiveMode = Connection.ReceiveMode.DownloadImage;
+            con.CurrentReceiveMode = Connection.ReceiveMode.Binary;
 
             // Rounds up. For example, 2500 bytes with 1024-byte blocks gives 2 full blocks plus a
             // remainder of 452, so Blocks becomes 3.
@@ -216,7 +216,7 @@ namespace Synobex.PELNELIO
             // Empties the raw buffer before returning to line mode, so leftover image bytes are
             // not read as part of a reply line.
             con.FlushReceiveBuffers();
-            con.CurrentReceiveMode = Connection.ReceiveMode.Lines;
+            con.CurrentReceiveMode = Connection.ReceiveMode.Text;
 
             if (Error == true)
             {
@@ -435,7 +435,7 @@ namespace Synobex.PELNELIO
 
             if (SetCropPoints() == true)
             {
-                Close();
+                DialogResult = DialogResult.OK;
             }
 
             this.Enabled = true;

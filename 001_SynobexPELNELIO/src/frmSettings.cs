@@ -430,7 +430,7 @@ namespace Synobex.PELNELIO
                 // TabPages indexes here are 0 General, 1 Camera, 2 Camera for old firmware and 3
                 // Advanced. Advanced must be removed first: removing index 1 or 2 first would
                 // shift the pages, and index 3 would then be out of range.
-                if (access == frmView.UserRights.ReadOnly)
+                if (access == frmView.UserRights.User)
                 {
                     tabControl.TabPages.Remove(tabControl.TabPages[3]);
                 }

@@ -196,13 +196,13 @@ namespace Synobex.PELNELIO
             if (FormDoubleSize)
             {
                 imgHeight = 640; imgWidth = 480;
-                zoneDisplayControl.ZoneSize = ZoneDisplay.ZoneDisplayControl.ZoneSizes.Large;
+                zoneDisplayControl.ZoneSize = ZoneDisplay.ZoneDisplayControl.ZoneSizes.Double;
             }
             else
             {
 
                 imgHeight = 320; imgWidth = 240;
-                zoneDisplayControl.ZoneSize = ZoneDisplay.ZoneDisplayControl.ZoneSizes.Small;
+                zoneDisplayControl.ZoneSize = ZoneDisplay.ZoneDisplayControl.ZoneSizes.Normal;
             }
 
             // Centres by half the spare space; for example a 264-pixel-wide panel and the
@@ -1017,8 +1017,8 @@ namespace Synobex.PELNELIO
                     return false;
             }
             // Switches the connection to raw mode so block bytes collect in BufferBytes instead of
-            // being split into lines; it is set back to CommandLine once the loop ends.
-            con.CurrentReceiveMode = Comms.Connection.ReceiveMode.DataRaw;
+            // being split into lines; it is set back to Text once the loop ends.
+            con.CurrentReceiveMode = Comms.Connection.ReceiveMode.Binary;
 
             // Rounded up to whole blocks: 6699 bytes with 1024-byte blocks gives 6 full blocks
             // plus 555 bytes, so loopCount is 7.
@@ -1069,7 +1069,7 @@ namespace Synobex.PELNELIO
                 }
             }
             // Back to line mode before any error dialog, so later commands parse normally.
-            con.CurrentReceiveMode = Comms.Connection.ReceiveMode.CommandLine;
+            con.CurrentReceiveMode = Comms.Connection.ReceiveMode.Text;
             if (quit)
             {
                 frmBusy.Close();
@@ -1222,7 +1222,7 @@ namespace Synobex.PELNELIO
 
             // Outline checks and block regeneration run only in point-edit mode; in block-edit
             // mode the painted blocks are sent as they are.
-            if (zoneDisplayControl.ZoneEditMode == ZoneDisplay.ZoneDisplayControl.EditMode.ZonePoints)
+            if (zoneDisplayControl.ZoneEditMode == ZoneDisplay.ZoneDisplayControl.EditMode.Points)
             {
                 //check for logic move on Vmode - we warn because things may fail if the framerate will be affected
                 //pixels must be more than 5% inside the frame
@@ -1255,8 +1255,8 @@ namespace Synobex.PELNELIO
                         con.SetVarianceMode(false);
                         con.SetTemporalMode(true);
                         con.SetEMode(false);
-                        con.Send("THRESH 20");
-                        con.Send("RELEASE 10");
+                        con.Send("THRESH 20\r");
+                        con.Send("RELEASE 10\r");
                         GetDetectorMode();
                         frmNewMode.Text = "Refreshing Image...";
                         RefreshImage();
@@ -1449,7 +1449,7 @@ namespace Synobex.PELNELIO
                 EditingBlocks = true;
                 toolStripButtonReset.Visible = true;
                 toolStripButtonFitBlocks.Visible = true;
-                zoneDisplayControl.ZoneEditMode = ZoneDisplay.ZoneDisplayControl.EditMode.ZoneBlocks;
+                zoneDisplayControl.ZoneEditMode = ZoneDisplay.ZoneDisplayControl.EditMode.Blocks;
                 // The hint differs because tablets have no right mouse button.
                 if (TabletUtils.isRunningOnTablet())
                     toolStripStatusLabel.Text = "Touch + Drag = Clear, Hold + Drag = Set";
@@ -1464,7 +1464,7 @@ namespace Synobex.PELNELIO
             else
             {
                 EditingBlocks = false;
-                zoneDisplayControl.ZoneEditMode = ZoneDisplay.ZoneDisplayControl.EditMode.ZonePoints;
+                zoneDisplayControl.ZoneEditMode = ZoneDisplay.ZoneDisplayControl.EditMode.Points;
                 toolStripButtonReset.Visible = false;
                 toolStripButtonFitBlocks.Visible = false;
                 toolStripStatusLabel.Text = "Zone Edit Mode";
@@ -1595,7 +1595,7 @@ namespace Synobex.PELNELIO
             else
             {
                 // Any connection type other than Bluetooth or Cable throws here, before the probe.
-                if (this.con.ConnectedDetector.ConnectionType == ConnectionTypes.Cable)
+                if (this.con.ConnectedDetector.ConnectionType == ConnectionTypes.Serial)
                     bluetoothToolStripMenuItem.Visible = false;
                 else
                     throw new Exception("Invalid Connection Type");
@@ -1630,7 +1630,7 @@ namespace Synobex.PELNELIO
                 // link is cable or Bluetooth.
                 frmBusy1.Close();
 
-                if (con.ConnectedDetector.ConnectionType == ConnectionTypes.Cable)
+                if (con.ConnectedDetector.ConnectionType == ConnectionTypes.Serial)
                     MessageBox.Show("Invalid or no response from detector. Please ensure the cable is securely fixed into the detector.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 else if (this.con.ConnectedDetector.ConnectionType == ConnectionTypes.Bluetooth)
                     MessageBox.Show("Invalid or no response from detector. Lack of Bluetooth signal strength or possible internal communications issue with detector.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -2692,8 +2692,8 @@ namespace Synobex.PELNELIO
             this.zoneDisplayControl.Name = "zoneDisplayControl";
             this.zoneDisplayControl.Size = new System.Drawing.Size(240, 320);
             this.zoneDisplayControl.TabIndex = 3;
-            this.zoneDisplayControl.ZoneBrushSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.BrushSize.Medium;
-            this.zoneDisplayControl.ZoneEditMode = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.EditMode.ZonePoints;
+            this.zoneDisplayControl.ZoneBrushSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.BrushSize.Small;
+            this.zoneDisplayControl.ZoneEditMode = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.EditMode.Points;
             this.zoneDisplayControl.ZoneImage = null;
             this.zoneDisplayControl.ZoneInDetect = false;
             this.zoneDisplayControl.ZonePoint_A = new System.Drawing.Point(100, 100);
@@ -2706,9 +2706,9 @@ namespace Synobex.PELNELIO
         new System.Drawing.Point(200, 200),
         new System.Drawing.Point(100, 200)};
             this.zoneDisplayControl.ZoneSetupMode = false;
-            this.zoneDisplayControl.ZoneSetupType = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneType.Standard;
+            this.zoneDisplayControl.ZoneSetupType = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneType.WalkTest;
             this.zoneDisplayControl.ZoneShowDetectBlocks = false;
-            this.zoneDisplayControl.ZoneSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneSizes.Small;
+            this.zoneDisplayControl.ZoneSize = Synobex.PELNELIO.ZoneDisplay.ZoneDisplayControl.ZoneSizes.Normal;
             this.zoneDisplayControl.ZoneThrobbingInterval = 750;
             // 
             // frmView

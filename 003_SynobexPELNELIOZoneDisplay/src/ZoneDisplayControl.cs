@@ -149,8 +149,8 @@ namespace Synobex.PELNELIO.ZoneDisplay
         private ZoneDisplayControl.ZoneType _zoneSetupType;
 
         /// <summary>
-        /// Public grids indexed [x, y] over 30 by 40 blocks; UpdateGUIBlocks copies ZoneBlocks into
-        /// Blocks_GUI, and UpdateExternalBlocks copies edits back.
+        /// Public grids indexed [camera row 0-29, camera column 0-39]; UpdateGUIBlocks copies
+        /// ZoneBlocks into Blocks_GUI, and UpdateExternalBlocks copies edits back.
         /// </summary>
         public bool[,] ZoneBlocks = new bool[Default_Blocks_MaxX, Default_Blocks_MaxY];  // Dragable/Editable Blocks
         /// <summary>
@@ -266,7 +266,7 @@ namespace Synobex.PELNELIO.ZoneDisplay
             {
                 for (int EB_Y = 0; EB_Y < Default_Blocks_MaxY; EB_Y++)
                 {
-                    Blocks_GUI[TempY, TempX] = ZoneBlocks[EB_X, EB_Y]; // Transpose E_Blocks to FIX ORIENTATION
+                    Blocks_GUI[Default_Blocks_MaxY - 1 - TempX, TempY] = ZoneBlocks[EB_X, EB_Y]; // Camera block (row, column) is screen block [39 - column, row]
                     TempX++;
                 }
 
@@ -289,7 +289,7 @@ namespace Synobex.PELNELIO.ZoneDisplay
             {
                 for (int EB_Y = 0; EB_Y < Default_Blocks_MaxY; EB_Y++)
                 {
-                    ZoneBlocks[EB_X, EB_Y] = Blocks_GUI[TempY, TempX]; // Transpose E_Blocks to FIX ORIENTATION
+                    ZoneBlocks[EB_X, EB_Y] = Blocks_GUI[Default_Blocks_MaxY - 1 - TempX, TempY]; // Screen block [39 - column, row] back to camera block (row, column)
                     TempX++;
                 }
 
@@ -308,13 +308,13 @@ namespace Synobex.PELNELIO.ZoneDisplay
             int Real_X = 0;
             int Real_Y = 0;
 
-            // Unlike UpdateGUIBlocks, the inner loop walks Y from 39 down to 0, so external Y 39
-            // lands in the first TempX position and Y 0 in the last.
+            // The inner loop walks the camera column from 39 down to 0, so TempX is the screen row
+            // 39 - column and TempY the screen column, the same mapping as UpdateGUIBlocks.
             for (Real_X = 0; Real_X < Default_Blocks_MaxX; Real_X++) // 0-29
             {
                 for (Real_Y = Default_Blocks_MaxY - 1; Real_Y >= 0; Real_Y--) // 39-0
                 {
-                    Blocks_GUI_Detected[TempY, TempX] = ZoneBlocksDetected[Real_X, Real_Y];
+                    Blocks_GUI_Detected[TempX, TempY] = ZoneBlocksDetected[Real_X, Real_Y];
                     TempX++; // 0-39
                 }
 
