@@ -15,13 +15,27 @@ namespace Synobex.Tests
     public sealed class ModalAnswer : IDisposable
     {
         private readonly Timer timer = new Timer();
-        private readonly Dictionary<string, string> answers = new Dictionary<string, string>();
+        private readonly List<Tuple<string, string, Func<Form, bool>>> answers = new List<Tuple<string, string, Func<Form, bool>>>();
         public readonly List<string> Seen = new List<string>();
 
-        public ModalAnswer Answer(string textPart, string button)
+        /// <summary>
+        /// Clicks the button once the form holding the text is up and, when given, ready says so.
+        /// </summary>
+        public ModalAnswer Answer(string textPart, string button, Func<Form, bool> ready = null)
         {
-            answers[textPart] = button;
+            answers.Add(Tuple.Create(textPart, button, ready));
             return this;
+        }
+
+        /// <summary>
+        /// True when no busy box is showing, i.e. the form's own downloads are over.
+        /// </summary>
+        public static bool NotBusy(Form form)
+        {
+            foreach (Form open in EnumerateForms())
+                if (open is Synobex.PELNELIO.frmBusy && open.Visible)
+                    return false;
+            return true;
         }
 
         public ModalAnswer()
@@ -31,8 +45,12 @@ namespace Synobex.Tests
             timer.Start();
         }
 
+        private bool pending;
+
         private void Tick()
         {
+            if (pending)
+                return;
             foreach (Form form in new List<Form>(EnumerateForms()))
             {
                 if (!form.Visible || !form.Modal)
@@ -40,13 +58,21 @@ namespace Synobex.Tests
                 // Mono's message box draws its text itself and keeps it in msgbox_text.
                 FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 string text = form.Text + " " + (message != null ? message.GetValue(form) : "") + AllText(form);
-                foreach (KeyValuePair<string, string> answer in answers)
+                foreach (Tuple<string, string, Func<Form, bool>> answer in answers)
                 {
                     Button button;
-                    if (text.Contains(answer.Key) && (button = FindButton(form, answer.Value)) != null)
+                    if (text.Contains(answer.Item1) && (button = FindButton(form, answer.Item2)) != null
+                        && (answer.Item3 == null || answer.Item3(form)))
                     {
+                        // Mono does not tick a timer again while its Tick runs, so the click is
+                        // posted: a dialog it opens is then answered too.
                         Seen.Add(text);
-                        button.PerformClick();
+                        pending = true;
+                        form.BeginInvoke((MethodInvoker)delegate
+                        {
+                            pending = false;
+                            button.PerformClick();
+                        });
                         return;
                     }
                 }
