@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Synobex.Tests
 {
-    public class AdminPassTests
+    public class AdvancedDiagnosticsTests
     {
         private static DialogResult TryPassword(string text)
         {
@@ -33,6 +33,19 @@ namespace Synobex.Tests
             new Settings().SetSetting("Admin_Password", "s3cret");
             Assert.Equal(DialogResult.None, TryPassword("guess"));
             Assert.Equal(DialogResult.OK, TryPassword("s3cret"));
+        }
+
+        [Fact]
+        public void StatisticsCountEachChangeFromClearToDetectionOnce()
+        {
+            using (frmStats stats = new frmStats(null, null))
+            {
+                foreach (string line in new string[] { "D-03", "D-04", "N-00", "N-00", "D-01", "X . 5", "D-02", "N-00" })
+                    Reflect.Call(stats, "ProcessLine", line);
+                Assert.Equal(2, Reflect.Get<int>(stats, "Detections"));
+                Assert.Equal(4, Reflect.Get<int>(stats, "FramesInDetection"));
+                Assert.Equal(3, Reflect.Get<int>(stats, "FramesClear"));
+            }
         }
     }
 }
