@@ -99,7 +99,7 @@ namespace Synobex.PELNELIO
             string message = string.IsNullOrEmpty(new Settings().GetSetting("Admin_Password"))
                 ? "No admin password is set."
                 : "Incorrect password.";
-            MessageBox.Show(message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(this, message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             this.textBoxPassword.SelectAll();
             this.textBoxPassword.Focus();
         }

@@ -133,7 +133,7 @@ namespace Synobex.PELNELIO
             if (name == null)
             {
                 this.labelCurrentName.Text = "(unknown)";
-                MessageBox.Show("Unable to read the Bluetooth name.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "Unable to read the Bluetooth name.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             this.labelCurrentName.Text = name;
@@ -144,24 +144,24 @@ namespace Synobex.PELNELIO
             string name = this.textBoxNewName.Text.Trim();
             if (name.Length == 0)
             {
-                MessageBox.Show("Please enter a new Bluetooth name.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "Please enter a new Bluetooth name.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 this.textBoxNewName.Focus();
                 return;
             }
             if (this._con.WaitForCommand("AT+BTN=\"" + name + "\"\r", "OK") == null)
             {
-                MessageBox.Show("Unable to set the Bluetooth name.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "Unable to set the Bluetooth name.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             string readBack = this.ReadName();
             if (readBack == null)
             {
-                MessageBox.Show("The name was sent but could not be read back.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "The name was sent but could not be read back.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else
             {
                 this.labelCurrentName.Text = readBack;
-                MessageBox.Show("The Bluetooth name is now \"" + readBack + "\".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, "The Bluetooth name is now \"" + readBack + "\".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             base.DialogResult = DialogResult.OK;
         }

@@ -143,7 +143,7 @@ namespace Synobex.PELNELIO
             string path = this.textBoxFile.Text.Trim();
             if (path.Length == 0 || !File.Exists(path))
             {
-                MessageBox.Show("Please choose an existing firmware file.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "Please choose an existing firmware file.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             byte[] data;
@@ -153,12 +153,12 @@ namespace Synobex.PELNELIO
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Unable to read the file: " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "Unable to read the file: " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             if (data.Length == 0)
             {
-                MessageBox.Show("The firmware file is empty.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(this, "The firmware file is empty.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             this.SetUploading(true);
@@ -166,7 +166,7 @@ namespace Synobex.PELNELIO
             this._con.Send("ZDIAG\r");
             this.SetUploading(false);
             this.labelStatus.Text = result;
-            MessageBox.Show(result, this.Text);
+            MessageBox.Show(this, result, this.Text);
         }
 
         /// <summary>

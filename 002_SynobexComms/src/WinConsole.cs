@@ -77,12 +77,16 @@ namespace Synobex.Comms
 
         public void SentData(string Data)
         {
-            WinConsole.Write(Environment.NewLine + "TX> " + Data.TrimEnd('\r', '\n') + Environment.NewLine);
+            WinConsole.Write("TX> " + Data.TrimEnd('\r', '\n') + Environment.NewLine);
         }
 
+        /// <summary>
+        /// Marks each received line; a line split across two reads shows as two lines.
+        /// </summary>
         public void ReceivedData(string Data)
         {
-            WinConsole.Write(Data.Replace("\r\n", "\n").Replace("\r", "\n").Replace("\n", Environment.NewLine + "RX< "));
+            foreach (string line in Data.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                WinConsole.Write("RX< " + line + Environment.NewLine);
         }
 
         public void Dispose()
