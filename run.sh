@@ -8,7 +8,7 @@ root=$(pwd)
 
 build() {
   missing=
-  for p in mono-devel libgdiplus xvfb socat gcc; do dpkg -s $p >/dev/null 2>&1 || missing="$missing $p"; done
+  for p in mono-devel libgdiplus xvfb xauth socat gcc; do dpkg -s $p >/dev/null 2>&1 || missing="$missing $p"; done
   if [ -n "$missing" ]; then
     apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing >/dev/null
   fi
