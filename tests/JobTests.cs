@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -414,6 +415,33 @@ namespace Synobex.Tests
             }
             admin.Close();
             view.Close();
+        }
+
+        [Fact]
+        public void RefusingTheAdminPasswordManyTimesLeavesNoDialogForTheFinalizer()
+        {
+            new Settings().SetSetting("Admin_Password", "pw");
+            Connection con = detector.Connect();
+            HashSet<Form> dialogs = new HashSet<Form>();
+            using (frmView view = new frmView(new frmStartup(), con))
+            using (ModalAnswer answer = new ModalAnswer())
+            {
+                // Each round: OK refused, the message answered, then the dialog cancelled.
+                answer.Answer("Incorrect password", "OK")
+                    .Answer("Enter the admin password", "OK", form => answer.Seen.Count % 3 == 0 && dialogs.Add(form))
+                    .Answer("Enter the admin password", "Cancel", form => answer.Seen.Count % 3 == 2);
+                for (int i = 0; i < 10; i++)
+                    Reflect.Call(view, "advancedCommandsDiagnosticsToolStripMenuItem_Click", null, null);
+                Assert.Equal(30, answer.Seen.Count);
+            }
+            con.Close();
+            // The program dies when an undisposed dialog's finalizer throws; this test host
+            // ignores finalizer exceptions, so the dialogs are checked to be disposed first.
+            Assert.Equal(10, dialogs.Count);
+            Assert.All(dialogs, form => Assert.True(form.IsDisposed));
+            dialogs.Clear();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         [Fact]

@@ -67,15 +67,21 @@ namespace Synobex.Tests
         }
 
         [Fact]
-        public void AVersionAboveTheProgramsOffersTheInstallerAndAnEqualOneDoesNot()
+        public void AVersionAboveTheProgramsOffersTheInstallerAndRunsItOnYesAndAnEqualOneDoesNot()
         {
-            Put("installer", "Setup.msi", "installer", DateTime.Now);
+            File.Copy(Path.Combine(StandIns.Root, "stubs/Installer/bin/Debug/net48/Setup.exe"), Path.Combine(root, "640/installer/Setup.msi"));
             Put("installer", "version.txt", "9.0.0.0", DateTime.Now);
             using (ModalAnswer answer = new ModalAnswer().Answer("New Synobex available", "No"))
             {
                 Assert.False(new Update(new frmStartup()).CheckForSoftwareUpdate());
                 Assert.Single(answer.Seen);
             }
+            using (new ModalAnswer().Answer("New Synobex available", "Yes"))
+                Assert.True(new Update(new frmStartup()).CheckForSoftwareUpdate());
+            string log = Path.Combine(beside, "install.log");
+            for (int i = 0; i < 100 && !File.Exists(log); i++)
+                Thread.Sleep(100);
+            Assert.Equal("installed " + Path.Combine(beside, "Setup.msi"), File.ReadAllText(log).Trim());
             Put("installer", "version.txt", typeof(Update).Assembly.GetName().Version.ToString(), DateTime.Now);
             using (ModalAnswer answer = new ModalAnswer().Answer("New Synobex available", "No"))
             {
@@ -87,7 +93,7 @@ namespace Synobex.Tests
         public void Dispose()
         {
             server.Kill();
-            foreach (string name in new string[] { "patch-newer.txt", "patch-older.txt", "version.txt" })
+            foreach (string name in new string[] { "patch-newer.txt", "patch-older.txt", "version.txt", "Setup.msi", "install.log" })
                 File.Delete(Path.Combine(beside, name));
             Directory.Delete(root, true);
         }

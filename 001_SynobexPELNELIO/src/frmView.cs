@@ -1853,8 +1853,8 @@ namespace Synobex.PELNELIO
 
         private void firmwToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            frmFirmwareUploader frmFirmware = new frmFirmwareUploader(con);
-            frmFirmware.ShowDialog(this);
+            using (frmFirmwareUploader frmFirmware = new frmFirmwareUploader(con))
+                frmFirmware.ShowDialog(this);
         }
 
         /// <summary>
@@ -1895,8 +1895,9 @@ namespace Synobex.PELNELIO
             DetectorMode previousDetectorMode = CurrentDetectorMode;
             string currentCameraState = lblCamera.Text;
 
-            frmSettings frmSettings = new frmSettings(con, access, this);
-            DialogResult result = frmSettings.ShowDialog(this);
+            DialogResult result;
+            using (frmSettings frmSettings = new frmSettings(con, access, this))
+                result = frmSettings.ShowDialog(this);
 
             if (!zoneDisplayControl.ZoneSetupMode)
                 SetTestMode(true);
@@ -1964,7 +1965,8 @@ namespace Synobex.PELNELIO
         {
             if (!zoneDisplayControl.ZoneSetupMode)
                 SetTestMode(false);
-            new frmBluetoothName(con).ShowDialog(this);
+            using (frmBluetoothName frmName = new frmBluetoothName(con))
+                frmName.ShowDialog(this);
             if (!zoneDisplayControl.ZoneSetupMode)
                 SetTestMode(true);
         }
@@ -2087,8 +2089,10 @@ namespace Synobex.PELNELIO
         public void ShowAdminForm()
         {
             advancedCommandsDiagnosticsToolStripMenuItem.Checked = true;
-            frmAdminPass frmAdminPass = new frmAdminPass();
-            if (frmAdminPass.ShowDialog() == DialogResult.OK)
+            DialogResult result;
+            using (frmAdminPass frmAdminPass = new frmAdminPass())
+                result = frmAdminPass.ShowDialog();
+            if (result == DialogResult.OK)
             {
                 _frmAdmin = new frmAdmin(this, con);
                 _frmAdmin.Show();
