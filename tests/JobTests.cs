@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Synobex.Comms;
@@ -63,6 +65,19 @@ namespace Synobex.Tests
             return Reflect.Get<ZoneDisplayControl>(view, "zoneDisplayControl");
         }
 
+        /// <summary>
+        /// Counts, as image downloads run, the bytes of the whole blocks that each image size needs
+        /// ([0]) and the bytes received ([1]): the detector sends whole blocks, so a block asked
+        /// for past the image shows as a difference.
+        /// </summary>
+        private static int[] CountImageBytes(Connection con)
+        {
+            int[] bytes = new int[2];
+            con.OnReceivedCommand += line => { if (line.StartsWith("JPEGCOMPRESSCAMERA")) bytes[0] += (Convert.ToInt32(line.Split(' ')[1], 16) + 1023) / 1024 * 1024; };
+            con.OnReceivedBytes += data => bytes[1] += data.Length;
+            return bytes;
+        }
+
         private string Row(int row)
         {
             return detector.Ask("GETZONEROW " + row + "\r", "GETZONEROW " + row).Split(' ')[2];
@@ -90,6 +105,79 @@ namespace Synobex.Tests
                 Connection con = initaliser.Connect(initaliser.Detectors[0]);
                 Assert.NotNull(con.WaitForCommand("WELNONEX\r", "Firmware Version"));
                 con.Close();
+            }
+        }
+
+        [Fact]
+        public void EndingASerialSearchEarlyCompletesItOnceAndStopsItsTimer()
+        {
+            new Settings().SetSetting("Default_Com_Port", StandIns.Pty);
+            ConnectionInitaliser initaliser = new ConnectionInitaliser();
+            initaliser.ConnectionType = ConnectionTypes.Serial;
+            int completed = 0;
+            bool found = false;
+            initaliser.OnSearchComplete += delegate { completed++; };
+            initaliser.OnSearchFound += delegate { found = true; };
+            initaliser.SearchStart("PELNELIO");
+            Assert.True(PumpUntil(() => found, 30000));
+            initaliser.SearchEnd();
+            Thread timer = Reflect.Get<Thread>(Reflect.Get<object>(initaliser, "SearchClass"), "TimeoutTimer");
+            Assert.True(PumpUntil(() => !timer.IsAlive, 3000));
+            Pump(1000);
+            Assert.Equal(1, completed);
+        }
+
+        [Fact]
+        public void BluetoothNameThatCannotBeReadKeepsTheScanNameAndClosesEachTry()
+        {
+            // A device that takes the link and never answers, counting the links it holds open.
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int open = 0, most = 0;
+            new Thread(delegate ()
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = listener.AcceptTcpClient();
+                        most = Math.Max(most, Interlocked.Increment(ref open));
+                        new Thread(delegate ()
+                        {
+                            try
+                            {
+                                while (client.GetStream().Read(new byte[256], 0, 256) > 0) { }
+                            }
+                            catch (IOException) { }
+                            Interlocked.Decrement(ref open);
+                        }) { IsBackground = true }.Start();
+                    }
+                }
+                catch (SocketException) { }
+            }) { IsBackground = true }.Start();
+            string devices = Environment.GetEnvironmentVariable("SYNOBEX_BLUETOOTH");
+            Environment.SetEnvironmentVariable("SYNOBEX_BLUETOOTH", "PELNELIO-MUTE=127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            int tries = 0;
+            try
+            {
+                ConnectionInitaliser initaliser = new ConnectionInitaliser();
+                initaliser.ConnectionType = ConnectionTypes.Bluetooth;
+                bool complete = false;
+                initaliser.OnSearchComplete += delegate { complete = true; };
+                using (new ModalAnswer().Answer("AT mode", "Retry", form => tries++ == 0).Answer("AT mode", "Cancel"))
+                {
+                    initaliser.SearchStart("PELNELIO");
+                    Assert.True(PumpUntil(() => complete, 60000));
+                }
+                Assert.Equal(2, tries);
+                Assert.Equal("PELNELIO-MUTE", initaliser.Detectors[0].FriendlyName);
+                Assert.True(PumpUntil(() => open == 0, 3000));
+                Assert.Equal(1, most);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SYNOBEX_BLUETOOTH", devices);
+                listener.Stop();
             }
         }
 
@@ -132,9 +220,11 @@ namespace Synobex.Tests
             Connection con;
             frmView view = OpenView(out con);
             Image before = Zone(view).ZoneImage;
+            int[] bytes = CountImageBytes(con);
             Reflect.Call(view, "toolStripButtonRefreshImage_Click", null, null);
             Assert.NotSame(before, Zone(view).ZoneImage);
             Assert.NotNull(Zone(view).ZoneImage);
+            Assert.Equal(bytes[0], bytes[1]);
             view.Close();
         }
 
@@ -254,10 +344,15 @@ namespace Synobex.Tests
             detector.Ask("SETZONEROW 2 FFFFFFFFFF\r", "DONE");
             Reflect.Call(settings, "checkBoxModeTemporal_MouseClick", null, null);
             Reflect.Get<TextBox>(settings, "textHoldTimeValue").Text = "2.5";
+            // A decimal release passes the box's check; the step to 1000 shows a group separator.
+            Reflect.Get<TextBox>(settings, "textReleaseValue").Text = "3.5";
+            Reflect.Get<TextBox>(settings, "textOnsetValue").Text = "999";
+            Reflect.Call(settings, "buttonOnsetUp_Click", null, null);
             Reflect.Call(settings, "pictureBox1_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 185, 60, 0));
             Reflect.Call(settings, "buttonOk_Click", null, null);
             Assert.Equal(DialogResult.OK, settings.DialogResult);
             Assert.Equal("Hold value 2500 ms", detector.Ask("HOLD\r", "Hold"));
+            Assert.Equal("Delay value 1000 ms", detector.Ask("DELAY\r", "Delay"));
             Assert.Equal("Temporal mode 1", detector.Ask("MODE\r", "Temporal"));
             Assert.Equal("Threshold value 20", detector.Ask("THRESH\r", "Threshold"));
             Assert.Equal("camera625 value 1", detector.Ask("CAMERA625\r", "camera625"));
@@ -269,6 +364,7 @@ namespace Synobex.Tests
             Assert.Equal(2, Reflect.Get<TabControl>(user, "tabControl").TabPages.Count);
             user.Close();
             detector.Ask("HOLD 800\r", "Hold");
+            detector.Ask("DELAY 100\r", "Delay");
             detector.Ask("CAMERA625 2\r", "camera625");
             view.Close();
         }
@@ -397,6 +493,7 @@ namespace Synobex.Tests
 
             Reflect.Call(admin, "quietBtn_Click", null, null);
             Image before = Zone(view).ZoneImage;
+            int[] bytes = CountImageBytes(con);
             using (ModalAnswer answer = new ModalAnswer()
                 .Answer("Crop Zone Setup", "OK", form => ModalAnswer.NotBusy(form) && Reflect.Get<ZoneDisplayControl>(form, "zoneDisplayControl_Camera2").ZoneImage != null)
                 .Answer("Recommend using RECALIBRATE", "OK"))
@@ -405,6 +502,7 @@ namespace Synobex.Tests
                 Assert.Contains(answer.Seen, text => text.Contains("RECALIBRATE"));
             }
             Assert.NotSame(before, Zone(view).ZoneImage);
+            Assert.Equal(bytes[0], bytes[1]);
             Assert.Equal("GETCROPS 10,10,300,10,300,230,10,230,10,10,300,10,300,230,10,230", detector.Ask("GETCROPS\r", "GETCROPS"));
 
             using (ModalAnswer answer = new ModalAnswer().Answer("reset the current camera calibration", "OK").Answer("Recalibrate", "OK"))

@@ -57,6 +57,7 @@ namespace Synobex.Tests
             Write(Path.Combine(beside, "patch-newer.txt"), "old copy", DateTime.Now.AddDays(-30));
             Put("files", "patch-older.txt", "from server", DateTime.Now.AddDays(-60));
             Write(Path.Combine(beside, "patch-older.txt"), "own copy", DateTime.Now);
+            Put("files", "patch two.txt", "new file", DateTime.Now);
             using (ModalAnswer answer = new ModalAnswer().Answer("Update Patch Installed Successfully", "OK"))
             {
                 new Update(new frmStartup()).CheckForFileUpdate();
@@ -64,6 +65,7 @@ namespace Synobex.Tests
             }
             Assert.Equal("from server", File.ReadAllText(Path.Combine(beside, "patch-newer.txt")));
             Assert.Equal("own copy", File.ReadAllText(Path.Combine(beside, "patch-older.txt")));
+            Assert.Equal("new file", File.ReadAllText(Path.Combine(beside, "patch two.txt")));
         }
 
         [Fact]
@@ -82,18 +84,29 @@ namespace Synobex.Tests
             for (int i = 0; i < 100 && !File.Exists(log); i++)
                 Thread.Sleep(100);
             Assert.Equal("installed " + Path.Combine(beside, "Setup.msi"), File.ReadAllText(log).Trim());
+
+            // The installer leaves the server before it is fetched: nothing runs and the copy stays.
+            File.Delete(log);
+            long length = new FileInfo(Path.Combine(beside, "Setup.msi")).Length;
+            using (new ModalAnswer().Answer("New Synobex available", "Yes", form => { File.Delete(Path.Combine(root, "640/installer/Setup.msi")); return true; }))
+                Assert.False(new Update(new frmStartup()).CheckForSoftwareUpdate());
+            Thread.Sleep(1000);
+            Assert.False(File.Exists(log));
+            Assert.Equal(length, new FileInfo(Path.Combine(beside, "Setup.msi")).Length);
             Put("installer", "version.txt", typeof(Update).Assembly.GetName().Version.ToString(), DateTime.Now);
             using (ModalAnswer answer = new ModalAnswer().Answer("New Synobex available", "No"))
             {
                 Assert.False(new Update(new frmStartup()).CheckForSoftwareUpdate());
                 Assert.Empty(answer.Seen);
             }
+            Put("installer", "version.txt", "", DateTime.Now);
+            Assert.False(new Update(new frmStartup()).CheckForSoftwareUpdate());
         }
 
         public void Dispose()
         {
             server.Kill();
-            foreach (string name in new string[] { "patch-newer.txt", "patch-older.txt", "version.txt", "Setup.msi", "install.log" })
+            foreach (string name in new string[] { "patch-newer.txt", "patch-older.txt", "patch two.txt", "version.txt", "Setup.msi", "install.log" })
                 File.Delete(Path.Combine(beside, name));
             Directory.Delete(root, true);
         }

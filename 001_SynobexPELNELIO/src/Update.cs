@@ -87,13 +87,17 @@ namespace Synobex.PELNELIO
                         if (data == "version.txt")
                         {
                             string currentDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-                            Download(FtpServerInstaller, currentDirectory, data);
+                            if (!Download(FtpServerInstaller, currentDirectory, data))
+                            {
+                                continue;
+                            }
                             TextReader tr = new StreamReader(Path.Combine(currentDirectory, data));
-                            Version serverversion = new Version(tr.ReadLine());
+                            Version serverversion;
+                            bool validVersion = Version.TryParse(tr.ReadLine(), out serverversion);
                             tr.Close();
                             Version clientversion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
-                            if (serverversion > clientversion)
+                            if (validVersion && serverversion > clientversion)
                             {
                                 firstInstall = true;
                             }
@@ -115,10 +119,10 @@ namespace Synobex.PELNELIO
                                     frmBusy frmbusy = new frmBusy(ParentForm,"640 Synobex","Downloading Update, please wait...");
                                     frmbusy.TopMost = true;
                                     frmbusy.Show();
-                                    Download(FtpServerInstaller, currentDirectory, data2);
+                                    bool downloaded = Download(FtpServerInstaller, currentDirectory, data2);
                                     frmbusy.Close();
                                     string installerPath = GetPathInFolder(currentDirectory, data2);
-                                    if (installerPath != null)
+                                    if (downloaded && installerPath != null)
                                     {
                                         Process.Start(installerPath);
                                         return true;
@@ -166,7 +170,7 @@ namespace Synobex.PELNELIO
 
                         for (int i = 3; i < newfilelist.Length; i++)
                         {
-                            fileName += newfilelist[i];
+                            fileName += (i > 3 ? " " : "") + newfilelist[i];
                         }
 
                         {
@@ -176,7 +180,7 @@ namespace Synobex.PELNELIO
                              Boolean test = false;
                              foreach (string currentfile in currentfiles)
                              {
-                                 FileInfo file_info = new FileInfo(currentfile);
+                                 FileInfo file_info = new FileInfo(Path.Combine(currentDirectory, currentfile));
                                  if (file_info.Name == fileName)
                                  {
                                      test = true;
@@ -185,8 +189,8 @@ namespace Synobex.PELNELIO
                                         frmBusy frmbusy = new frmBusy(ParentForm, "640 Synobex", "Downloading Updates, please wait...");
                                         frmbusy.TopMost = true;
                                         frmbusy.Show();
-                                        Download(FtpServerFiles, currentDirectory, fileName);
-                                        UpdateFileList.Add(fileName);
+                                        if (Download(FtpServerFiles, currentDirectory, fileName))
+                                            UpdateFileList.Add(fileName);
                                         frmbusy.Close();                                        
                                     }
                                  }
@@ -199,8 +203,8 @@ namespace Synobex.PELNELIO
                                 frmbusy.TopMost = true;
                                 frmbusy.Show();
 
-                                Download(FtpServerFiles, currentDirectory, fileName);
-                                UpdateFileList.Add(fileName);
+                                if (Download(FtpServerFiles, currentDirectory, fileName))
+                                    UpdateFileList.Add(fileName);
                                 frmbusy.Close();
                             }
                         }
@@ -226,22 +230,21 @@ namespace Synobex.PELNELIO
 
                 ftp.Method = WebRequestMethods.Ftp.ListDirectoryDetails; //select method to recieve directory listing
 
-                WebResponse response = ftp.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-
-                string line = reader.ReadLine();
-
-                while (line != null)
+                using (WebResponse response = ftp.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                 {
-                    result.Append(line);
-                    result.Append("\n");
-                    line = reader.ReadLine();
-                }
+                    string line = reader.ReadLine();
 
-                result.Remove(result.ToString().LastIndexOf("\n"), 1);
-                reader.Close();
-                response.Close();
-                return result.ToString().Split('\n');
+                    while (line != null)
+                    {
+                        result.Append(line);
+                        result.Append("\n");
+                        line = reader.ReadLine();
+                    }
+
+                    result.Remove(result.ToString().LastIndexOf("\n"), 1);
+                    return result.ToString().Split('\n');
+                }
             }
             catch (Exception)
             {
@@ -270,44 +273,51 @@ namespace Synobex.PELNELIO
             return null;
         }
 
-        private void Download(string FtpServerPath, string filePath, string fileName)
+        /// <summary>
+        /// Fetches the file into memory and writes it over the local copy only once it has all
+        /// arrived, so a failed download leaves the local file as it was and returns false.
+        /// </summary>
+        private bool Download(string FtpServerPath, string filePath, string fileName)
         {
             try
             {
                 string localPath = GetPathInFolder(filePath, fileName);
                 if (localPath == null)
                 {
-                    return;
+                    return false;
                 }
 
-                FileStream outputStream = new FileStream(localPath, FileMode.Create);
+                MemoryStream outputStream = new MemoryStream();
 
                 FtpWebRequest ftp = (FtpWebRequest)WebRequest.Create(new Uri(FtpServerPath + fileName));
                 ftp.Method = WebRequestMethods.Ftp.DownloadFile;
                 ftp.UseBinary = true;
                 ftp.Credentials = new NetworkCredential(ftpUserID, ftpPassword);
 
-                FtpWebResponse response = (FtpWebResponse)ftp.GetResponse();
-                Stream ftpStream = response.GetResponseStream();
-                long cl = response.ContentLength;
-                int bufferSize = 2048;
-                int readCount;
-                byte[] buffer = new byte[bufferSize];
-
-                readCount = ftpStream.Read(buffer, 0, bufferSize);
-                while (readCount > 0)
+                using (FtpWebResponse response = (FtpWebResponse)ftp.GetResponse())
                 {
-                    Application.DoEvents();
-                    outputStream.Write(buffer, 0, readCount);
-                    readCount = ftpStream.Read(buffer, 0, bufferSize);
-                }
+                    Stream ftpStream = response.GetResponseStream();
+                    long cl = response.ContentLength;
+                    int bufferSize = 2048;
+                    int readCount;
+                    byte[] buffer = new byte[bufferSize];
 
-                ftpStream.Close();
-                outputStream.Close();
-                response.Close();
+                    readCount = ftpStream.Read(buffer, 0, bufferSize);
+                    while (readCount > 0)
+                    {
+                        Application.DoEvents();
+                        outputStream.Write(buffer, 0, readCount);
+                        readCount = ftpStream.Read(buffer, 0, bufferSize);
+                    }
+
+                    ftpStream.Close();
+                }
+                File.WriteAllBytes(localPath, outputStream.ToArray());
+                return true;
             }
             catch (Exception)
             {
+                return false;
             }
         }
     }

@@ -172,15 +172,15 @@ namespace Synobex.PELNELIO
             // Each pass requests block i and then either appends it and moves on, or counts a
             // timeout. Five timeouts in a row on the same block stop the download with Error set,
             // and Tries resets after every good block.
-            while (i <= Blocks && Error == false)
+            while (i < Blocks && Error == false)
             {
                 // 3000 polls of at least 10 ms each give a block roughly 30 seconds or more before
                 // it counts as a timeout.
                 int TimeOut = 3000;
                 int LocalBlockSize = BufferSize;
-                // When Size is not a multiple of the block size, the request with index Blocks
+                // When Size is not a multiple of the block size, the last block, index Blocks - 1,
                 // waits for and keeps only Size % BufferSize bytes.
-                if (i == Blocks && Size % BufferSize > 0)
+                if (i == Blocks - 1 && Size % BufferSize > 0)
                 {
                     LocalBlockSize = Size % BufferSize;
                 }
@@ -252,6 +252,7 @@ namespace Synobex.PELNELIO
             {
                 using (mem)
                 {
+                    mem.Position = 0;
                     // Image.FromStream throws ArgumentException when the bytes are not a readable
                     // image, and the catch below reports that as a conversion failure.
                     using (System.Drawing.Image NewImage = Image.FromStream(mem))

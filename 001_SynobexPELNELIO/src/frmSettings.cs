@@ -127,10 +127,11 @@ namespace Synobex.PELNELIO
 
             if (FilteredResult != "")
             {
-                // Splits the token on '-' and reads digits from its last piece, e.g. "MI-116-r6"
-                // gives "r6", then "6", then 6. If the piece has no digits, GetNumbers returns ""
-                // and Convert throws; the empty catch then keeps the previous version.
-                string[] model = FilteredResult.Split('-');
+                // Splits the token at the model name and reads digits from what follows it, e.g.
+                // "MI-116-r6" gives "-r6" and "MI-116rev20" gives "rev20", then 6 or 20. If that
+                // has no digits, GetNumbers returns "" and Convert throws; the empty catch then
+                // keeps the previous version.
+                string[] model = FilteredResult.Split(new string[] { "MI-116" }, StringSplitOptions.None);
 
                 try
                 {
@@ -480,8 +481,8 @@ namespace Synobex.PELNELIO
         private bool SaveSettings()
         {
             // Release must not exceed threshold, e.g. threshold 8 with release 10 is refused, and
-            // nothing is sent. Both boxes must hold integers here, since Int32.Parse is used.
-            if (Int32.Parse(textReleaseValue.Text) > Int32.Parse(textThreshValue.Text))
+            // nothing is sent. Both boxes hold numbers that passed the Leave checks.
+            if (Convert.ToDecimal(textReleaseValue.Text) > Convert.ToDecimal(textThreshValue.Text))
             {
                 MessageBox.Show(this, "The Release Value cannot be greater than the Threshold value", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
@@ -662,7 +663,7 @@ namespace Synobex.PELNELIO
                         return (false);
                 }
 
-                Result = con.WaitForCommand("DELAY " + textOnsetValue.Text + "\r", "Delay value");
+                Result = con.WaitForCommand("DELAY " + TimeOnset + "\r", "Delay value");
                 if (Result == null || Result == "")
                 {
                     busy.Close();
@@ -836,7 +837,9 @@ namespace Synobex.PELNELIO
                 }
             }
 
+            Image old = pictureBox1.Image;
             pictureBox1.Image = img;
+            old.Dispose();
 
             g.Dispose();
             WhitePen.Dispose();

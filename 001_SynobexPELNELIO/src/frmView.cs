@@ -348,16 +348,16 @@ namespace Synobex.PELNELIO
             checkString = con.WaitForCommand("WELNONEX" + "\r", "Firmware Version");
             if (!(checkString == null || checkString == ""))
             {
-                // The reply is split on spaces, the token holding the model marker is split on
-                // hyphens, and digits are kept from the last piece; a last piece of "7b" gives
-                // version 7, and a piece with no digits makes Convert throw and keeps the default.
+                // The reply is split on spaces, the token holding the model marker is split at
+                // "MI-116", and digits are kept from what follows; "MI-116-7b" gives version 7,
+                // and no digits there make Convert throw and keep the default.
                 string[] reply = checkString.Split(new char[] { ' ' });
                 string detectorModel = string.Empty;
                 foreach (String st in reply)
                     if (st.Contains("MI-116")) detectorModel = st;
                 if (detectorModel != "") //not empty so convert it
                 {
-                    string[] fwVersion = detectorModel.Split(new char[] { '-' });
+                    string[] fwVersion = detectorModel.Split(new string[] { "MI-116" }, StringSplitOptions.None);
                     try
                     {
                         string fw_numeral = GetNumbers(fwVersion[fwVersion.Length - 1]);
@@ -407,6 +407,9 @@ namespace Synobex.PELNELIO
             } while ((checkString == null) && (checkCount < 4)); //try 4 times
             if (checkString == null)
                 MessageBox.Show(this, "Error Setting THRESH value", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+
+            checkString = null;
+            checkCount = 0;
 
             frmBusy.MessageText = "Resetting Release...";
             frmBusy.Focus();
@@ -626,6 +629,9 @@ namespace Synobex.PELNELIO
             if (checkString == null)
                 MessageBox.Show(this, "Error REBOOTING", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
+            checkString = null;
+            checkCount = 0;
+
             frmBusy.MessageText = "Getting Settings...";
 
             // After the reboot the mode is read again, which also pauses the diagnostic stream
@@ -816,7 +822,7 @@ namespace Synobex.PELNELIO
                         if (st.Contains("MI-116")) detectorModel = st;
                     if (detectorModel != "") //not empty so convert it
                     {
-                        string[] fwVersion = detectorModel.Split(new char[] { '-' });
+                        string[] fwVersion = detectorModel.Split(new string[] { "MI-116" }, StringSplitOptions.None);
                         try
                         {
                             string fw_numeral = GetNumbers(fwVersion[fwVersion.Length - 1]);
@@ -953,7 +959,7 @@ namespace Synobex.PELNELIO
                         if (st.Contains("MI-116")) detectorModel = st;
                     if (detectorModel != "") //not empty so convert it
                     {
-                        string[] fwVersion = detectorModel.Split(new char[] { '-' });
+                        string[] fwVersion = detectorModel.Split(new string[] { "MI-116" }, StringSplitOptions.None);
                         try
                         {
                             string fw_numeral = GetNumbers(fwVersion[fwVersion.Length - 1]);
@@ -1029,15 +1035,15 @@ namespace Synobex.PELNELIO
             int blockNo = 0;
             int errorCount = 0;
             bool quit = false;
-            // Block numbers 0 through loopCount are requested in order; a block is retried until
-            // it arrives, and five failures in a row end the download.
-            while (blockNo <= loopCount && !quit)
+            // Block numbers 0 through loopCount - 1 are requested in order; a block is retried
+            // until it arrives, and five failures in a row end the download.
+            while (blockNo < loopCount && !quit)
             {
                 int timeout = 3000;
                 int len = blockSize;
-                // Only the block numbered loopCount is shortened to the remainder, 555 bytes in
-                // the example above.
-                if (blockNo == loopCount && imageSize % blockSize > 0)
+                // Only the last block, numbered loopCount - 1, is shortened to the remainder, 555
+                // bytes in the example above.
+                if (blockNo == loopCount - 1 && imageSize % blockSize > 0)
                     len = imageSize % blockSize;
 
                 // Emptying the buffer first keeps BufferBytesCurrentPosition counting only the
@@ -1083,6 +1089,7 @@ namespace Synobex.PELNELIO
             try
             {
                 // Decoded from the collected bytes and turned 270 degrees.
+                image.Position = 0;
                 using (System.Drawing.Image zidea = System.Drawing.Image.FromStream(image))
                 {
                     zidea.RotateFlip(RotateFlipType.Rotate270FlipNone);
@@ -1260,7 +1267,7 @@ namespace Synobex.PELNELIO
                         GetDetectorMode();
                         frmNewMode.Text = "Refreshing Image...";
                         RefreshImage();
-                        frmNewMode.Hide();
+                        frmNewMode.Close();
                     }
                 }
                 this.Focus();
@@ -1374,7 +1381,7 @@ namespace Synobex.PELNELIO
                             if (st.Contains("MI-116")) detectorModel = st;
                         if (detectorModel != "") //not empty so convert it
                         {
-                            string[] fwVersion = detectorModel.Split(new char[] { '-' });
+                            string[] fwVersion = detectorModel.Split(new string[] { "MI-116" }, StringSplitOptions.None);
                             try
                             {
                                 string fw_numeral = GetNumbers(fwVersion[fwVersion.Length - 1]);

@@ -71,7 +71,7 @@ namespace Synobex.Comms
         protected int _BufferBytesCurrentPosition = 0;
         /// <summary>
         /// Completed text lines in arrival order. The receive thread fills this queue and
-        /// WaitForCommand dequeues from it on the caller's thread.
+        /// WaitForCommand dequeues from it on the caller's thread, each under a lock on the queue.
         /// </summary>
         public Queue<string> BufferCommands = new Queue<string>();
         /// <summary>
@@ -136,10 +136,10 @@ namespace Synobex.Comms
         public int BufferBytesMaxSize
         {
             get { return BufferBytes.Length; }
-            // Setting the size replaces the array. Shrinking keeps the last value bytes of the old
-            // array; for example, 4096 to 1024 copies old bytes 3072..4095 into new 0..1023.
-            // Growing copies the whole old array to the front and leaves the rest zero. The
-            // position and full flag are not changed.
+            // Setting the size replaces the array. Shrinking keeps the first value bytes of the
+            // old array, where received bytes start; for example, 4096 to 1024 copies old bytes
+            // 0..1023. Growing copies the whole old array to the front and leaves the rest zero.
+            // The position and full flag are not changed.
             set
             {
                 byte[] newArray = new byte[value];
@@ -148,7 +148,7 @@ namespace Synobex.Comms
                 if (value < BufferBytes.Length)
                 {
                     copyLength = value;
-                    copyStart = BufferBytes.Length - value;
+                    copyStart = 0;
 
                 }
                 else
@@ -381,7 +381,7 @@ namespace Synobex.Comms
             Timeout /= 10;
             try
             {
-                Send(Command);
+                SendCommand(Command, true);
             }
             catch (IOException)
             {
@@ -391,13 +391,16 @@ namespace Synobex.Comms
             // queue sets res to "" so the loop keeps waiting.
             while ((!res.Contains(StartOfResponseToWaitFor)) && Timeout > 0)
             {
-                if (BufferCommands.Count > 0)
+                lock (BufferCommands)
                 {
-                    res = BufferCommands.Dequeue();
-                }
-                else
-                {
-                    res = "";
+                    if (BufferCommands.Count > 0)
+                    {
+                        res = BufferCommands.Dequeue();
+                    }
+                    else
+                    {
+                        res = "";
+                    }
                 }
                 // DoEvents keeps the UI responsive during the wait, which also lets other UI
                 // handlers run before this method returns.
@@ -408,7 +411,7 @@ namespace Synobex.Comms
             // A link lost during the wait is reported through OnConnectionError before returning.
             if (!_IsConnected)
                 PerformConnectionError(new IOException("Disconnected"));
-            if (Timeout > 0)
+            if (res.Contains(StartOfResponseToWaitFor))
                 return res;
             else
                 return null;
@@ -422,7 +425,10 @@ namespace Synobex.Comms
         {
             if (_CurrentReceiveMode == ReceiveMode.Text)
             {
-                BufferCommands.Clear();
+                lock (BufferCommands)
+                {
+                    BufferCommands.Clear();
+                }
             }
             else if (_CurrentReceiveMode == ReceiveMode.Binary)
             {

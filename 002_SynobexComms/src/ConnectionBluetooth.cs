@@ -35,9 +35,9 @@ namespace Synobex.Comms
         private NetworkStream _stream;
         private Thread ReceiveThread;
         /// <summary>
-        /// Set true by the receive thread itself; Close clears it to ask the loop to exit.
+        /// Set true before the receive thread starts; Close clears it to ask the loop to exit.
         /// </summary>
-        private bool ReceiveThreadRunning;
+        private volatile bool ReceiveThreadRunning;
 
         public ConnectionBluetooth(Detector Device)
         {
@@ -63,6 +63,7 @@ namespace Synobex.Comms
             }
             catch (SocketException e)
             {
+                bc.Close();
                 throw e;
             }
 
@@ -75,6 +76,7 @@ namespace Synobex.Comms
             // Run the Receive Thread
             ReceiveThread = new Thread(new ThreadStart(ReceiveThreadMethod));
             ReceiveThread.IsBackground = true;
+            ReceiveThreadRunning = true;
             ReceiveThread.Start();
 
             // Unlike the serial class, no command is sent on connect.
@@ -212,7 +214,6 @@ namespace Synobex.Comms
             string CurrentString = "";
             int CurrentLength = 0;   //how many chars are in the buffer
 
-            ReceiveThreadRunning = true;
             while (ReceiveThreadRunning)
             {
                 while (_stream.DataAvailable)
@@ -251,7 +252,10 @@ namespace Synobex.Comms
                             command = command.Replace("\r", "");
                             command = command.Replace("\n", "");
 
-                            BufferCommands.Enqueue(command);
+                            lock (BufferCommands)
+                            {
+                                BufferCommands.Enqueue(command);
+                            }
                             PerformReceivedCommands(command);
                         }
                     }
@@ -261,11 +265,10 @@ namespace Synobex.Comms
 
                         // if we have enough space in the buffer then add data to it and increment counter
 
-                        if (_BufferBytesCurrentPosition + CurrentLength < BufferBytesMaxSize)
+                        if (_BufferBytesCurrentPosition + CurrentLength <= BufferBytesMaxSize)
                         {
-                            // Same strict capacity check as the serial class: a read that would
-                            // reach or pass the end of BufferBytes is left out and sets the full
-                            // flag.
+                            // Same capacity check as the serial class: a read that would pass the
+                            // end of BufferBytes is left out and sets the full flag.
                             _BufferBytesFull = false;
 
                             Buffer.BlockCopy(CurrentBuffer, 0, BufferBytes, _BufferBytesCurrentPosition, CurrentLength);

@@ -128,8 +128,8 @@ namespace Synobex.Comms
         public void SearchEnd()
         {
             // Clearing the flag lets the loop exit after its current iteration. The method then
-            // waits up to 2 s, aborts the thread if needed, raises OnSearchComplete and cleans up
-            // the search class, ignoring cleanup errors.
+            // waits up to 2 s; only if the thread is still running does it abort it, raise
+            // OnSearchComplete and clean up the search class, ignoring cleanup errors.
             if (_SearchRunning)
             {
                 _SearchRunning = false;
@@ -140,8 +140,10 @@ namespace Synobex.Comms
                     if (!SearchThread.IsAlive)
                         break;
                 }
-                if (SearchThread.IsAlive)
-                    SearchThread.Abort();
+                // A thread that left its loop has raised OnSearchComplete and cleaned up itself.
+                if (!SearchThread.IsAlive)
+                    return;
+                SearchThread.Abort();
 
                 if (OnSearchComplete != null)
                 {

@@ -150,8 +150,9 @@ namespace Synobex.Comms
                                     // falls through to the catch below.
                                     ActualBluetoothName = UpdateBluetoothName(SearchedDetector);
 
-                                    // Create a 'Detector' object using the Bluetooth friendly name.
-                                    FixedDetector = new Detector(ActualBluetoothName, device.DeviceAddress,
+                                    // Create a 'Detector' object using the Bluetooth friendly name,
+                                    // or the scan name when the user cancelled reading it.
+                                    FixedDetector = new Detector(ActualBluetoothName ?? device.DeviceName, device.DeviceAddress,
                                         ConnectionTypes.Bluetooth);
                                 }
                                 catch
@@ -166,6 +167,8 @@ namespace Synobex.Comms
                                 // iteration and the cumulative one checked by AlreadyExists.
                                 FixedDeviceList.Add(FixedDetector);
                                 DetectorsFoundSoFar.Add(FixedDetector);
+                                // The scan name too, as a programmed name may differ from it.
+                                DetectorsFoundSoFar.Add(SearchedDetector);
                             }
                         }
                     }
@@ -288,6 +291,7 @@ namespace Synobex.Comms
                     // Try to return BT to normal mode...
                     //Попытка сделать возврат Bluetooth в нормальный режим
                     BT.Send("ATO\r");
+                    BT.Close();
 
                     // Retry restarts the whole sequence recursively with a new
                     // ConnectionBluetooth. Each retry adds a stack frame, and only choosing Cancel
@@ -301,8 +305,8 @@ namespace Synobex.Comms
                     }
                     else
                     {
-                        // This null goes back to PerformSearchIteration, which uses it as the
-                        // detector name.
+                        // This null goes back to PerformSearchIteration, which then uses the
+                        // scan name.
                         return null;
                     }
                 }
@@ -318,6 +322,7 @@ namespace Synobex.Comms
                 // Try to return BT to normal mode...
                 //Попытка сделать возврат Bluetooth в нормальный режим
                 BT.Send("ATO\r");
+                BT.Close();
 
                 DialogResult Response =
                     MessageBox.Show("Error reading Bluetooth name. Unable to query Bluetooth name.", "",
@@ -381,7 +386,7 @@ namespace Synobex.Comms
                 BT.Send("DCFON\r");
             }
 
-            // Close runs only on this success path.
+            // The failure paths above close the connection before asking.
             BT.Close();
 
             return (Name);

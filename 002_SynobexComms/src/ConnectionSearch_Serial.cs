@@ -325,6 +325,8 @@ namespace Synobex.Comms
 
         public override void CleanupSearch()
         {
+            // Stops the timer thread of a search that ended before its timeout.
+            TimeoutTimer_Stop();
             // The port is normally already disposed at the end of each iteration. The null check
             // covers cleanup before any iteration has run.
             if (_serialPort != null)

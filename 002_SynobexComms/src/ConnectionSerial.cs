@@ -26,9 +26,9 @@ namespace Synobex.Comms
         private System.IO.Ports.SerialPort _serialPort;
         private Thread ReceiveThread;
         /// <summary>
-        /// Set true by the receive thread itself; Close clears it to ask the loop to exit.
+        /// Set true before the receive thread starts; Close clears it to ask the loop to exit.
         /// </summary>
-        private bool ReceiveThreadRunning = false;
+        private volatile bool ReceiveThreadRunning = false;
 
 
         #region Public
@@ -71,6 +71,7 @@ namespace Synobex.Comms
 
             ReceiveThread = new Thread(new ThreadStart(ReceiveThreadMethod));
             ReceiveThread.IsBackground = true;
+            ReceiveThreadRunning = true;
             ReceiveThread.Start();
 
             // Must be true before the Send below; otherwise SendCommand would only raise
@@ -218,10 +219,9 @@ namespace Synobex.Comms
             int CurrentLength = 0;   //how many chars are in the buffer
 
 
-            ReceiveThreadRunning = true;
             while (ReceiveThreadRunning)
             {
-                while (_serialPort.BytesToRead > 0)
+                while (PortBytesToRead() > 0)
                 {
                     try
                     {
@@ -260,7 +260,10 @@ namespace Synobex.Comms
                             command = command.Replace("\n", "");
 
                             // Add message to the queue and distribute it
-                            BufferCommands.Enqueue(command);
+                            lock (BufferCommands)
+                            {
+                                BufferCommands.Enqueue(command);
+                            }
 
                             PerformReceivedCommands(command);
                         }
@@ -271,12 +274,11 @@ namespace Synobex.Comms
 
                         // if we have enough space in the buffer then add data to it and increment counter
 
-                        if (_BufferBytesCurrentPosition + CurrentLength < BufferBytesMaxSize)
+                        if (_BufferBytesCurrentPosition + CurrentLength <= BufferBytesMaxSize)
                         {
-                            // The strict < means the last byte of BufferBytes is never filled.
-                            // With 4096 bytes and position 4000, a 96-byte read gives 4096, which
-                            // is not less than 4096, so the read is left out and the full flag is
-                            // set. A later smaller read that fits clears the flag again.
+                            // A read that fits, up to the last byte of BufferBytes, is appended.
+                            // With 4096 bytes and position 4000, a 97-byte read is left out and
+                            // the full flag is set. A later smaller read that fits clears it again.
                             _BufferBytesFull = false;
 
                             Buffer.BlockCopy(CurrentBuffer, 0, BufferBytes, _BufferBytesCurrentPosition, CurrentLength);
@@ -311,6 +313,24 @@ namespace Synobex.Comms
                 _serialPort.Close();
             }
 
+        }
+
+        /// <summary>
+        /// BytesToRead, or 0 with the link marked lost when the port has gone, for example when
+        /// the serial device is removed.
+        /// </summary>
+        private int PortBytesToRead()
+        {
+            try
+            {
+                return _serialPort.BytesToRead;
+            }
+            catch (Exception e)
+            {
+                _IsConnected = false;
+                PerformConnectionError(e);
+                return 0;
+            }
         }
     }
 }

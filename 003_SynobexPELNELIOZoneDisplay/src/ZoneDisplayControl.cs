@@ -730,7 +730,9 @@ namespace Synobex.PELNELIO.ZoneDisplay
                 PaintZone(g);
                 g.Dispose();
                 b.Save(savefiledialog.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                b.Dispose();
             }
+            savefiledialog.Dispose();
         }
 
 
