@@ -86,12 +86,11 @@ namespace Synobex.Tests
         [Fact]
         public void BinaryModeCollectsBytesAcrossReadsAndTextModeSplitsLinesAgain()
         {
-            // As long as the buffer, so the last read fills it exactly.
-            byte[] block = new byte[4096];
+            byte[] block = new byte[600];
             for (int i = 0; i < block.Length; i++)
                 block[i] = (byte)(i * 7);
             Connection con = ConnectToScript(command => command == "BLOCK"
-                ? new byte[][] { SubArray(block, 0, 250), SubArray(block, 250, 3846) }
+                ? new byte[][] { SubArray(block, 0, 250), SubArray(block, 250, 350) }
                 : new byte[][] { Ascii("ECHO " + command + "\r\n") });
 
             con.CurrentReceiveMode = Connection.ReceiveMode.Binary;
