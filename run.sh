@@ -38,7 +38,7 @@ case "$1" in
     mkdir -p "$(dirname "$settings")"
     grep -q '^Update_Server=' "$settings" 2>/dev/null || echo "Update_Server=ftp://127.0.0.1:2121/640/" >> "$settings"
     export SYNOBEX_BLUETOOTH="${SYNOBEX_BLUETOOTH:-PELNELIO-SITE-01=127.0.0.1:7002}"
-    run=(mono 001_SynobexPELNELIO/src/bin/Debug/net48/Synobex.PELNELIO.exe)
+    run=(mono Synobex.PELNELIO/bin/Debug/net48/Synobex.PELNELIO.exe)
     [ -n "$DISPLAY" ] || run=(xvfb-run -a -s "-screen 0 1280x1024x24" "${run[@]}")
     LD_PRELOAD="$root/stubs/ptyshim/libptyshim.so" "${run[@]}"
     ;;
