@@ -81,19 +81,19 @@ namespace Synobex.PELNELIO.ZoneDisplay
         private ZoneDisplayControl.EditMode _ZoneEditMode; // Edit Type: Points/Blocks
 
         // Block Editing
-        private int Blocks_MaxX = 30;
+        private int Blocks_MaxX = Default_Blocks_MaxX;
         /// <summary>
         /// Working grid dimensions and pixel size of one block; the ZoneSize setter resets them
         /// (Blocks_Size 8 or 16) before calling InitaliseProperties.
         /// </summary>
-        private int Blocks_MaxY = 40;
-        private int Blocks_Size = 8;
+        private int Blocks_MaxY = Default_Blocks_MaxY;
+        private int Blocks_Size = Default_Blocks_Size;
         /// <summary>
         /// Diameter of the corner handles and width of the outline pen; CircleSize also sets the
         /// mouse hit box, which extends twice this value on each side of a corner.
         /// </summary>
-        private float ZonePoints_CircleSize = 6f;
-        private float ZonePoints_LineWidth = 2f;
+        private float ZonePoints_CircleSize = Default_ZonePoints_CircleSize;
+        private float ZonePoints_LineWidth = Default_ZonePoints_LineWidth;
 
         // Mouse Control of Zone
         private bool UserClicking;
@@ -162,8 +162,8 @@ namespace Synobex.PELNELIO.ZoneDisplay
         /// Working grids indexed [row, column]; InitaliseProperties reallocates both as
         /// [Blocks_MaxY, Blocks_MaxX], replacing these initial arrays.
         /// </summary>
-        private bool[,] Blocks_GUI = new bool[40, 30];  // Dragable/Editable Blocks
-        private bool[,] Blocks_GUI_Detected = new bool[40, 30];  // Blocks detecting movement
+        private bool[,] Blocks_GUI = new bool[Default_Blocks_MaxY, Default_Blocks_MaxX];  // Dragable/Editable Blocks
+        private bool[,] Blocks_GUI_Detected = new bool[Default_Blocks_MaxY, Default_Blocks_MaxX];  // Blocks detecting movement
         /// <summary>
         /// Corner handle colour outside walk tests, settable through setPointColour; PaintZone does
         /// not dispose it, because it is a stock brush or one supplied by the caller.
@@ -435,11 +435,11 @@ namespace Synobex.PELNELIO.ZoneDisplay
                 }
             }
 
-            // indexOfMinY and indexOfSecondMinY hold the smallest and second smallest corner Y
-            // values, which are the two corners highest on screen; MinYIndex and MinYIndex2 hold
-            // their positions in the array.
-            int indexOfMinY = 9999;
-            int indexOfSecondMinY = 9999;
+            // MinY and MinY2 hold the smallest and second smallest corner Y values, which are the
+            // two corners highest on screen; MinYIndex and MinYIndex2 hold their positions in the
+            // array.
+            int MinY = 9999;
+            int MinY2 = 9999;
             int MinYIndex = 0;
             int MinYIndex2 = 0;
 
@@ -453,21 +453,21 @@ namespace Synobex.PELNELIO.ZoneDisplay
             // changes nothing. The result is MinYIndex 1 and MinYIndex2 2.
             for (int i = 0; i < 4; i++)
             {
-                if (movePoints[i].Y < indexOfMinY)
+                if (movePoints[i].Y < MinY)
                 {
                     // On the first corner both values are still 9999, so nothing is pushed down; a
                     // later corner fills the second minimum.
-                    if (indexOfMinY < indexOfSecondMinY)
+                    if (MinY < MinY2)
                     {
-                        indexOfSecondMinY = indexOfMinY;
+                        MinY2 = MinY;
                         MinYIndex2 = MinYIndex;
                     }
-                    indexOfMinY = movePoints[i].Y;
+                    MinY = movePoints[i].Y;
                     MinYIndex = i;
                 }
-                else if (movePoints[i].Y < indexOfSecondMinY)
+                else if (movePoints[i].Y < MinY2)
                 {
-                    indexOfSecondMinY = movePoints[i].Y;
+                    MinY2 = movePoints[i].Y;
                     MinYIndex2 = i;
                 }
             }
@@ -723,7 +723,7 @@ namespace Synobex.PELNELIO.ZoneDisplay
                 Rectangle rectangle = this.ClientRectangle;
                 // 24 bits per pixel with no alpha channel, as JPEG stores none; the translucent
                 // yellow and red fills are blended into the picture.
-                b = new Bitmap(rectangle.Width, this.ClientRectangle.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                b = new Bitmap(rectangle.Width, rectangle.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                 g = Graphics.FromImage(b);
                 // Same order as the Paint handler: the image first, the zone on top.
                 PaintImage(g);
@@ -1264,9 +1264,9 @@ namespace Synobex.PELNELIO.ZoneDisplay
 
                     Blocks_MaxX = Default_Blocks_MaxX;
                     Blocks_MaxY = Default_Blocks_MaxY;
-                    Blocks_Size = 8;
-                    ZonePoints_CircleSize = 6;
-                    ZonePoints_LineWidth = 2;
+                    Blocks_Size = Default_Blocks_Size;
+                    ZonePoints_CircleSize = Default_ZonePoints_CircleSize;
+                    ZonePoints_LineWidth = Default_ZonePoints_LineWidth;
 
                     InitaliseProperties();
 
