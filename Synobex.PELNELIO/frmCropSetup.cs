@@ -58,7 +58,7 @@ namespace Synobex.PELNELIO
             System.Drawing.Rectangle BoundsRect = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
             if (BoundsRect.Width >= 1024)
             {
-                if (System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height >= 768)
+                if (BoundsRect.Height >= 768)
                 {
                     FormDoubleSize = true;
                 }

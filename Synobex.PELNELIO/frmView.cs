@@ -167,7 +167,7 @@ namespace Synobex.PELNELIO
                 Rectangle workingRectangle = Screen.PrimaryScreen.WorkingArea;
                 if (workingRectangle.Width >= 1024)
                 {
-                    if (Screen.PrimaryScreen.WorkingArea.Height >= 768)
+                    if (workingRectangle.Height >= 768)
                     {
                         FormDoubleSize = true;
                     }
@@ -1090,13 +1090,13 @@ namespace Synobex.PELNELIO
             {
                 // Decoded from the collected bytes and turned 270 degrees.
                 image.Position = 0;
-                using (System.Drawing.Image zidea = System.Drawing.Image.FromStream(image))
+                using (System.Drawing.Image decodedImage = System.Drawing.Image.FromStream(image))
                 {
-                    zidea.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                    decodedImage.RotateFlip(RotateFlipType.Rotate270FlipNone);
                     zoneDisplayControl.ZoneImage = null;
                     // The display gets a clone, because the decoded image is disposed when the
                     // using block ends.
-                    zoneDisplayControl.ZoneImage = ((Bitmap)zidea.Clone());
+                    zoneDisplayControl.ZoneImage = ((Bitmap)decodedImage.Clone());
                     zoneDisplayControl.Refresh();
                 }
             }
