@@ -76,8 +76,8 @@ namespace Synobex.PELNELIO
                             }
                         }
 
-                        CultureInfo prctr = new CultureInfo("en-US");
-                        DateTime ftpDate = DateTime.Parse(fileDate + " " + fileTime, prctr);
+                        CultureInfo culture = new CultureInfo("en-US");
+                        DateTime ftpDate = DateTime.Parse(fileDate + " " + fileTime, culture);
                         InstallerFileList.Add(fileName);
                     }
 
@@ -106,9 +106,9 @@ namespace Synobex.PELNELIO
 
                     if (firstInstall)
                     {
-                        foreach (string data2 in InstallerFileList)
+                        foreach (string installerFile in InstallerFileList)
                         {
-                            if (data2.Contains(".msi"))
+                            if (installerFile.Contains(".msi"))
                             {
                                 string currentDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                                 if (MessageBox.Show("New Synobex available, would you like to upgrade?", "640 Synobex",
@@ -119,9 +119,9 @@ namespace Synobex.PELNELIO
                                     frmBusy frmbusy = new frmBusy(ParentForm,"640 Synobex","Downloading Update, please wait...");
                                     frmbusy.TopMost = true;
                                     frmbusy.Show();
-                                    bool downloaded = Download(FtpServerInstaller, currentDirectory, data2);
+                                    bool downloaded = Download(FtpServerInstaller, currentDirectory, installerFile);
                                     frmbusy.Close();
-                                    string installerPath = GetPathInFolder(currentDirectory, data2);
+                                    string installerPath = GetPathInFolder(currentDirectory, installerFile);
                                     if (downloaded && installerPath != null)
                                     {
                                         Process.Start(installerPath);
@@ -174,16 +174,16 @@ namespace Synobex.PELNELIO
                         }
 
                         {
-                             CultureInfo prctr = new CultureInfo("en-US");
-                             DateTime ftpDate = DateTime.Parse(fileDate + " " + fileTime, prctr);
+                             CultureInfo culture = new CultureInfo("en-US");
+                             DateTime ftpDate = DateTime.Parse(fileDate + " " + fileTime, culture);
 
-                             Boolean test = false;
+                             Boolean fileExists = false;
                              foreach (string currentfile in currentfiles)
                              {
                                  FileInfo file_info = new FileInfo(Path.Combine(currentDirectory, currentfile));
                                  if (file_info.Name == fileName)
                                  {
-                                     test = true;
+                                     fileExists = true;
                                      if (file_info.LastWriteTime < ftpDate || (file_info.LastWriteTime == ftpDate && Int64.Parse(fileSize) > file_info.Length))
                                      {
                                         frmBusy frmbusy = new frmBusy(ParentForm, "640 Synobex", "Downloading Updates, please wait...");
@@ -197,7 +197,7 @@ namespace Synobex.PELNELIO
                              }
 
                              // Adding a new file
-                            if(!test)
+                            if(!fileExists)
                             {
                                 frmBusy frmbusy = new frmBusy(ParentForm, "640 Synobex", "Downloading Updates, please wait...");
                                 frmbusy.TopMost = true;
