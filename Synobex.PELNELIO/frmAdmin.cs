@@ -252,7 +252,7 @@ namespace Synobex.PELNELIO
         private void sendBtn_Click(object sender, EventArgs e)
         {
             // An input of "X" goes out as "X\r". An empty box still sends a bare "\r".
-            this._con.Send(string.Concat(this.cmdBx.Text, "\r"));
+            this._con.Send(this.cmdBx.Text + "\r");
             this.cmdBx.Text = "";
             this.cmdBx.Focus();
         }

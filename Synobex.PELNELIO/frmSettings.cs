@@ -81,8 +81,8 @@ namespace Synobex.PELNELIO
         /// <summary>
         /// Queries each setting in a fixed order and stops at the first failure. Retry calls this
         /// method again from the firmware query, and Cancel returns false so the Load handler
-        /// closes the form. Controls are only filled, and tabs only removed, once every reply has
-        /// parsed, so a failure leaves the form unchanged.
+        /// closes the form. Controls other than the current-camera label are only filled, and tabs
+        /// only removed, once every reply has parsed, so a failure leaves the rest unchanged.
         /// </summary>
         private bool LoadSettings()
         {
@@ -135,8 +135,7 @@ namespace Synobex.PELNELIO
 
                 try
                 {
-                    string a = GetNumbers(model[model.Length - 1]);
-                    FirmwareVersion = Convert.ToInt32(a);
+                    FirmwareVersion = Convert.ToInt32(GetNumbers(model[model.Length - 1]));
                 }
                 catch { }
             }
@@ -473,7 +472,7 @@ namespace Synobex.PELNELIO
         }
 
         /// <summary>
-        /// Sends every setting to the unit, whether or not it changed, in a fixed order, and stops
+        /// Sends each setting but the mode, whether or not it changed, in a fixed order, and stops
         /// at the first failed exchange. Retry calls this method again from the top, so validation
         /// and every earlier command are repeated. Returns true only after the final ZDIAG has been
         /// sent.
@@ -603,8 +602,8 @@ namespace Synobex.PELNELIO
                 }
 
                 // Hold, presence, threshold, release and delay are written as numbers appended to
-                // their command words. Threshold, release and delay are sent exactly as typed in
-                // their boxes.
+                // their command words. Threshold and release are sent exactly as typed in their
+                // boxes.
                 Result = con.WaitForCommand("HOLD " + TimeHold.ToString() + "\r", "Hold value");
                 if (Result == null || Result == "")
                 {
