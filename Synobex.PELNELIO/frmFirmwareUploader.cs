@@ -234,16 +234,16 @@ namespace Synobex.PELNELIO
 
         /// <summary>
         /// Like Connection.WaitForCommand but sends nothing and flushes nothing: returns the first
-        /// received line containing Text, or null after TimeoutMs, pumping messages meanwhile.
+        /// received line containing Match, or null after TimeoutMs, pumping messages meanwhile.
         /// </summary>
-        private string WaitForLine(string Text, int TimeoutMs)
+        private string WaitForLine(string Match, int TimeoutMs)
         {
             for (int i = TimeoutMs / 10; i > 0; i--)
             {
                 while (this._con.BufferCommands.Count > 0)
                 {
                     string line = this._con.BufferCommands.Dequeue();
-                    if (line != null && line.Contains(Text))
+                    if (line != null && line.Contains(Match))
                     {
                         return line;
                     }

@@ -1,5 +1,5 @@
 /*
- * Shows short usage notes for the program's jobs in a read-only text box, with a Close button.
+ * Shows short usage notes for the program's features in a read-only text box, with a Close button.
  */
 using System;
 using System.Drawing;
@@ -14,7 +14,7 @@ namespace Synobex.PELNELIO
         private Button buttonClose;
 
         /// <summary>
-        /// One paragraph per job, in the order a user meets them.
+        /// One paragraph per feature, in the order a user meets them.
         /// </summary>
         private const string HelpText =
             "CONNECTING\r\n"
