@@ -371,7 +371,7 @@ namespace Synobex.Comms
         /// <summary>
         /// In Text mode, sending flushes BufferCommands, so lines received earlier cannot match.
         /// The method then polls every 10 ms for Timeout/10 passes and returns the first line
-        /// containing StartOfResponseToWaitFor if it is found with polls still left, otherwise
+        /// containing StartOfResponseToWaitFor if one arrives within those passes, otherwise
         /// null. For example, a Timeout of 2000 allows 200 passes, about 2 s plus the time spent
         /// processing messages.
         /// </summary>

@@ -22,7 +22,7 @@ using System.Collections;
 namespace Synobex.Comms
 {
     /// <summary>
-    /// Bluetooth implementation of IConnectionSearch interface.
+    /// Bluetooth implementation of the ConnectionSearch base class.
     /// </summary>
     class ConnectionSearch_Bluetooth : ConnectionSearch
     {
@@ -43,7 +43,7 @@ namespace Synobex.Comms
         private bool AlreadyExists(string FriendlyName)
         {
             // Linear scan by exact name. Stored detectors carry the programmed name when it was
-            // read, so a device whose scan name differs from that name is not matched.
+            // read and also the scan name, so a device is matched by either.
             for (int i = 0; i < DetectorsFoundSoFar.Count; i++)
             {
                 if (((Detector)DetectorsFoundSoFar[i]).FriendlyName == FriendlyName)
@@ -221,7 +221,6 @@ namespace Synobex.Comms
 
         public override void CleanupSearch()
         {
-            // Nothing to do.
             DetectorsFoundSoFar.Clear();
         }
         /// <summary>

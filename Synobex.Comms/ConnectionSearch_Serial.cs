@@ -17,7 +17,7 @@ using System.Threading;
 namespace Synobex.Comms
 {
     /// <summary>
-    /// Serial Port implementation of IConnectionSearch interface.
+    /// Serial Port implementation of the ConnectionSearch base class.
     /// </summary>
     class ConnectionSearch_Serial : ConnectionSearch
     {
@@ -169,9 +169,8 @@ namespace Synobex.Comms
         {
             bool DeviceFound = false;
             Detector SearchedDetector = new Detector();
-            // A local flag, not the exception type. It is set on any failure to open, write or
-            // read, and also when the port stays silent.
-            bool IOException = false;
+            // Set on any failure to open, write or read, and also when the port stays silent.
+            bool ProbeFailed = false;
 
             // Blank entries go straight to the index advance below, without opening anything.
             if (PortList[CurrentPortListID] != "")
@@ -191,28 +190,28 @@ namespace Synobex.Comms
                     }
                     catch (IOException)
                     {
-                        IOException = true;
+                        ProbeFailed = true;
                     }
                     catch (ArgumentException)
                     {
-                        IOException = true;
+                        ProbeFailed = true;
                     }
                     catch (UnauthorizedAccessException)
                     {
-                        IOException = true;
+                        ProbeFailed = true;
                     }
                     catch (Exception)
                     {
-                        IOException = true;
+                        ProbeFailed = true;
                     }
 
-                    if (!IOException)
+                    if (!ProbeFailed)
                     {
                         int NumberOfPings = SearchPollAttempts;
                         // The loop ends after SearchPollAttempts polls, on any failure, or on the
                         // first match. A continue after a failed write or read skips the
                         // decrement, but the flag is now set, so the loop condition ends it.
-                        while ((NumberOfPings > 0) && (!IOException && !DeviceFound))
+                        while ((NumberOfPings > 0) && (!ProbeFailed && !DeviceFound))
                         {
                             // Write the command to the port.
                             try
@@ -221,17 +220,17 @@ namespace Synobex.Comms
                             }
                             catch (IOException)
                             {
-                                IOException = true;
+                                ProbeFailed = true;
                                 continue;
                             }
                             catch (TimeoutException)
                             {
-                                IOException = true; // Serial timeout - bad port number.
+                                ProbeFailed = true; // Serial timeout - bad port number.
                                 continue;
                             }
                             catch (Exception)
                             {
-                                IOException = true;
+                                ProbeFailed = true;
                                 break;
                             }
 
@@ -246,12 +245,12 @@ namespace Synobex.Comms
                             }
                             catch (IOException)
                             {
-                                IOException = true;
+                                ProbeFailed = true;
                                 continue;
                             }
                             catch (Exception)
                             {
-                                IOException = true;
+                                ProbeFailed = true;
                                 break;
                             }
                             // A match anywhere in the buffered reply counts, so extra characters
@@ -272,7 +271,7 @@ namespace Synobex.Comms
 
                         if (!DeviceFound)
                         {
-                            IOException = true;
+                            ProbeFailed = true;
                         }
                     }
                 }
