@@ -26,7 +26,7 @@ namespace Synobex.PELNELIO
         /// </summary>
         private frmView _frmView;
 
-        private IContainer components;
+        private IContainer components = null;
 
         private Button imgRegBtn;
 

@@ -14,7 +14,7 @@ namespace Synobex.PELNELIO
 {
     public class frmBusy : Form
     {
-        private IContainer components;
+        private IContainer components = null;
 
         private PictureBox pictureBoxSpinner;
 

@@ -27,7 +27,7 @@ namespace Synobex.PELNELIO {
         /// <summary>
         /// Disposed in Dispose when not null; InitializeComponent never assigns it.
         /// </summary>
-        private System.ComponentModel.IContainer components;
+        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelConnectionType;
         private System.Windows.Forms.Button buttonBluetooth;
         private System.Windows.Forms.Button buttonCable;

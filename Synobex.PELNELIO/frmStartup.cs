@@ -24,7 +24,7 @@ namespace Synobex.PELNELIO
 
         private frmBusy SearchBusy;
 
-        private IContainer components;
+        private IContainer components = null;
 
         private PictureBox pictureBoxLogo;
 
