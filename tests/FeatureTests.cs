@@ -14,17 +14,17 @@ using Xunit;
 namespace Synobex.Tests
 {
     /// <summary>
-    /// One test a job, run through the program's own windows against the detector stand-in.
+    /// One test per feature, run through the program's own windows against the detector stand-in.
     /// </summary>
     [Collection("StandIns")]
-    public class JobTests
+    public class FeatureTests
     {
         private readonly StandIns detector;
 
-        public JobTests(StandIns standIns)
+        public FeatureTests(StandIns standIns)
         {
             detector = standIns;
-            // Each job starts from the detector's Enhanced mode with its default thresholds.
+            // Each test starts from the detector's Enhanced mode with its default thresholds.
             string[] settings = { "VMODE 1", "VMODE 1", "TMODE 0", "TMODE 0", "EMODE 1", "EMODE 1", "THRESH 8", "Threshold value 8", "RELEASE 4", "Release value 4" };
             for (int i = 0; i < settings.Length; i += 2)
                 Assert.NotNull(detector.Ask(settings[i] + "\r", settings[i + 1]));
@@ -264,6 +264,7 @@ namespace Synobex.Tests
         {
             detector.Ask("SETZONEROW 0 0000000000\r", "DONE");
             detector.Ask("SETZONEROW 1 0000000000\r", "DONE");
+            detector.Ask("SETZONEROW 3 FFFFFFFFFF\r", "DONE");
             Connection con;
             frmView view = OpenView(out con);
             ZoneDisplayControl zone = Zone(view);

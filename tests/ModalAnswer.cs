@@ -9,7 +9,7 @@ using Xunit;
 namespace Synobex.Tests
 {
     /// <summary>
-    /// Answers the modal windows a job opens: a WinForms timer, ticking inside the modal loop,
+    /// Answers the modal windows a feature opens: a WinForms timer, ticking inside the modal loop,
     /// clicks the button with the given text on every open form whose text or label matches.
     /// </summary>
     public sealed class ModalAnswer : IDisposable
